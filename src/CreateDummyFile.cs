@@ -77,10 +77,10 @@ namespace HwStressUtility
                 {
                     try
                     {
-                        // Seeking to size*1 MiB and writing one zero byte makes each file size*1
-                        // MiB + 1 bytes long, e.g. 10 gives 10485761. Any failure here is
-                        // swallowed and the loop moves on.
-                        fs.Seek(1024L * 1024 * _fileSizeMB, SeekOrigin.Begin);
+                        // Seeking to size*1 MiB - 1 and writing one zero byte makes each file
+                        // exactly size*1 MiB long, e.g. 10 gives 10485760. Any failure here (size 0
+                        // seeks before the start) is swallowed and the loop moves on.
+                        fs.Seek(1024L * 1024 * _fileSizeMB - 1, SeekOrigin.Begin);
                         fs.WriteByte(0);
                     }
                     catch { }

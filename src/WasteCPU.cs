@@ -49,7 +49,7 @@ namespace HwStressUtility
                 // 10,000,000 Hz is 3.0. Time is checked only once per 1000-iteration batch.
                 elapsedSecond = (double)_globalTime.ElapsedTicks / (double)System.Diagnostics.Stopwatch.Frequency;
             }
-            while (elapsedSecond < _runningSecond);
+            while (elapsedSecond < _runningSecond && !_canceled);
         }
     }
 }
