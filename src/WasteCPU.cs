@@ -34,8 +34,8 @@ namespace HwStressUtility
         {
             double a, b;
             b = a = 0;
-            System.Diagnostics.Stopwatch _globalTime = new System.Diagnostics.Stopwatch();
-            _globalTime.Start();
+            System.Diagnostics.Stopwatch globalTime = new System.Diagnostics.Stopwatch();
+            globalTime.Start();
             double elapsedSecond;
             do
             {
@@ -47,7 +47,7 @@ namespace HwStressUtility
                 }
                 // Raw ticks divided by the tick frequency give seconds, e.g. 30,000,000 ticks at
                 // 10,000,000 Hz is 3.0. Time is checked only once per 1000-iteration batch.
-                elapsedSecond = (double)_globalTime.ElapsedTicks / (double)System.Diagnostics.Stopwatch.Frequency;
+                elapsedSecond = (double)globalTime.ElapsedTicks / System.Diagnostics.Stopwatch.Frequency;
             }
             while (elapsedSecond < _runningSecond && !_canceled);
         }
