@@ -21,10 +21,10 @@ namespace HwStressUtility
         /// <summary>
         /// コンストラクタ
         /// </summary>
-        public CreateDummyFile(string destDirectoryPath, int fileSize, int fileCount)
+        public CreateDummyFile(string destDirectoryPath, int fileSizeMB, int fileCount)
         {
             _destDirectoryPath = destDirectoryPath;
-            _fileSizeMB = fileSize;
+            _fileSizeMB = fileSizeMB;
             _fileCount = fileCount;
             _cancel = false;
         }
